@@ -79,6 +79,9 @@ namespace Phone
             mainThread.Start();
             Type launcher = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             Post(() => Start(launcher));
+            // A splash activity shows no content: the first screen waits for the app's page.
+            for (long until = Environment.TickCount64 + 10000; Environment.TickCount64 < until && ScreenPrinter.VisiblePage == null;)
+                WaitIdle();
             string line = "";
             do
             {
@@ -99,7 +102,7 @@ namespace Phone
 
         static void WaitIdle()
         {
-            while (queue.Count > 0 || running || Environment.TickCount64 - lastBusy < 500)
+            while (queue.Count > 0 || running || Environment.TickCount64 - lastBusy < 50)
                 Thread.Sleep(10);
         }
 
@@ -172,6 +175,6 @@ namespace Phone
         /// <summary>Raised with each reading, a heading from magnetic north in degrees.</summary>
         public static event Action<double> Reading;
 
-        internal static void Receive(double degrees) => Reading?.Invoke(degrees);
+        public static void Receive(double degrees) => Reading?.Invoke(degrees);
     }
 }

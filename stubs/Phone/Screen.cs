@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using Android.Gms.Ads;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -133,7 +134,8 @@ namespace Phone
                 {
                     case Label label when !string.IsNullOrEmpty(label.Text):
                         float scale = (renderer?.NativeView as Android.Widget.TextView)?.TextScaleX ?? 1f;
-                        text.AppendLine(label.Text + (scale < 1f ? " (scale " + scale.ToString("0.00", CultureInfo.InvariantCulture) + ")" : ""));
+                        // One element a line: the lines of a label's text are joined.
+                        text.AppendLine(Regex.Replace(label.Text, @"\s*\n\s*", " ") + (scale < 1f ? " (scale " + scale.ToString("0.00", CultureInfo.InvariantCulture) + ")" : ""));
                         break;
                     case Button button:
                         text.AppendLine("[" + button.Text + "]");
