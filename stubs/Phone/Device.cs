@@ -20,14 +20,14 @@ namespace Phone
         static readonly List<Activity> activities = new List<Activity>();
 
         /// <summary>Activities from the bottom of the task to its top.</summary>
-        public static IReadOnlyList<Activity> Activities => activities;
+        internal static IReadOnlyList<Activity> Activities => activities;
         internal static Activity Top => activities.LastOrDefault();
         public static bool OnMainThread => Thread.CurrentThread == mainThread;
 
         public static string DataFolder =>
             Environment.GetEnvironmentVariable("PHONE_DATA") ?? Path.Combine(AppContext.BaseDirectory, "phone-data");
 
-        public static HashSet<string> Granted { get; } = new HashSet<string>();
+        internal static HashSet<string> Granted { get; } = new HashSet<string>();
         internal static List<(Activity Activity, string[] Names, int Code)> PendingRequests { get; } = new List<(Activity, string[], int)>();
 
         public static void Post(Action action)

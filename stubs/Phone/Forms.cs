@@ -188,7 +188,7 @@ namespace Xamarin.Forms.Platform.Android
 
         public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
 
-        public Ticker CreateTicker() => new PhoneTicker();
+        public Ticker CreateTicker() => throw new NotSupportedException("The stand-in phone runs no animations.");
 
         public string GetHash(string input) => GetMD5Hash(input);
 
@@ -206,23 +206,6 @@ namespace Xamarin.Forms.Platform.Android
         public void OpenUriAction(Uri uri) => throw new NotSupportedException("The stand-in phone opens no links.");
 
         public void QuitApplication() => throw new NotSupportedException("Android apps do not quit themselves.");
-    }
-
-    class PhoneTicker : Ticker
-    {
-        bool enabled;
-
-        protected override void EnableTimer()
-        {
-            enabled = true;
-            Device.StartTimer(TimeSpan.FromMilliseconds(16), () =>
-            {
-                SendSignals();
-                return enabled;
-            });
-        }
-
-        protected override void DisableTimer() => enabled = false;
     }
 
     class PhoneDeviceInfo : Internals.DeviceInfo

@@ -129,7 +129,9 @@ namespace Phone
         {
             foreach (Element element in Walk(page))
             {
-                renderers.TryGetValue(element as VisualElement ?? new BoxView(), out IPhoneRenderer renderer);
+                IPhoneRenderer renderer = null;
+                if (element is VisualElement view)
+                    renderers.TryGetValue(view, out renderer);
                 switch (element)
                 {
                     case Label label when !string.IsNullOrEmpty(label.Text):
@@ -154,9 +156,9 @@ namespace Phone
     }
 
     /// <summary>A plain text measure: each character a little over half the text size wide.</summary>
-    public static class TextMeasure
+    static class TextMeasure
     {
-        public static (double Width, double Height) Measure(string text, double size)
+        internal static (double Width, double Height) Measure(string text, double size)
         {
             string[] lines = (text ?? "").Split('\n');
             return (lines.Max(l => l.Length) * 0.55 * size, lines.Length * 1.2 * size);
