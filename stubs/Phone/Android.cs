@@ -22,8 +22,6 @@ namespace Android.App
 
     public class Activity : Content.Context
     {
-        internal bool Finished { get; private set; }
-
         protected virtual void OnCreate(OS.Bundle savedInstanceState) { }
         protected virtual void OnStart() { }
         protected virtual void OnResume() { }
@@ -39,7 +37,6 @@ namespace Android.App
 
         public void Finish()
         {
-            Finished = true;
             Phone.Device.ActivityFinished(this);
         }
 
@@ -109,8 +106,6 @@ namespace Android.Util
     public class DisplayMetrics
     {
         public int WidthPixels => (int)(Phone.Screen.Width * Phone.Screen.Density);
-        public int HeightPixels => (int)(Phone.Screen.Height * Phone.Screen.Density);
-        public float Density => (float)Phone.Screen.Density;
     }
 }
 
@@ -182,7 +177,6 @@ namespace Android.Views
         public class LayoutParams
         {
             public const int MatchParent = -1;
-            public const int WrapContent = -2;
 
             public LayoutParams(int width, int height)
             {
@@ -269,7 +263,6 @@ namespace Android.Graphics
         public int Bottom;
 
         public int Width() => Right - Left;
-        public int Height() => Bottom - Top;
     }
 }
 

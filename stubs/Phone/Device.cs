@@ -85,10 +85,11 @@ namespace Phone
             string line = "";
             do
             {
-                if (line.Trim().StartsWith("wait "))
-                    Thread.Sleep(TimeSpan.FromSeconds(double.Parse(line.Trim().Substring(5), System.Globalization.CultureInfo.InvariantCulture)));
-                else if (line.Trim() != "")
-                    Post(() => Commands.Run(line.Trim()));
+                string command = line.Trim();
+                if (command.StartsWith("wait "))
+                    Thread.Sleep(TimeSpan.FromSeconds(double.Parse(command.Substring(5), System.Globalization.CultureInfo.InvariantCulture)));
+                else if (command != "")
+                    Post(() => Commands.Run(command));
                 WaitIdle();
                 if (activities.Count == 0)
                 {

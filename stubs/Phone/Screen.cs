@@ -53,19 +53,19 @@ namespace Phone
             }
             if (visible == null)
                 return;
+            Page main = FormsActivity.Application.MainPage;
+            List<VisualElement> shownElements = Layers().SelectMany(Walk).OfType<VisualElement>().ToList();
+            // Every shown element is drawn by the phone.
+            foreach (VisualElement element in shownElements.Append(main))
+                ((IVisualElementController)element).IsPlatformEnabled = true;
             var screen = new Rectangle(0, 0, Screen.Width, Screen.Height);
-            foreach (Page page in new[] { FormsActivity.Application.MainPage }.Concat(Layers()))
+            foreach (Page page in new[] { main }.Concat(Layers()))
             {
-                // Every shown element is drawn by the phone.
-                foreach (VisualElement element in Walk(page).OfType<VisualElement>())
-                    ((IVisualElementController)element).IsPlatformEnabled = true;
                 if (page.Bounds != screen)
                     page.Layout(screen);
             }
-            foreach (Element element in Layers().SelectMany(Walk))
+            foreach (VisualElement view in shownElements)
             {
-                if (!(element is VisualElement view))
-                    continue;
                 if (!renderers.TryGetValue(view, out IPhoneRenderer renderer))
                 {
                     Type type = Registrar.Registered.GetHandlerType(view.GetType());
