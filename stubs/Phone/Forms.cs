@@ -73,10 +73,9 @@ namespace Xamarin.Forms.Platform.Android
         public TElement NewElement { get; }
     }
 
-    /// <summary>What the phone knows of any renderer: its element and its native view.</summary>
+    /// <summary>What the phone knows of any renderer: its native view.</summary>
     public interface IPhoneRenderer : IRegisterable
     {
-        VisualElement Element { get; }
         global::Android.Views.View NativeView { get; }
         void SetElement(VisualElement element);
     }
@@ -89,7 +88,6 @@ namespace Xamarin.Forms.Platform.Android
         public TView Element { get; private set; }
         public TNativeView Control { get; private set; }
 
-        VisualElement IPhoneRenderer.Element => Element;
         global::Android.Views.View IPhoneRenderer.NativeView => Control;
 
         void IPhoneRenderer.SetElement(VisualElement element)
