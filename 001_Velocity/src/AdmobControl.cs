@@ -6,10 +6,9 @@ namespace Velocity
     public class AdmobControl : View
     {
         /// <summary>
-        /// Declared as an instance field, so each control creates its own BindableProperty rather
-        /// than sharing one static.
+        /// One static BindableProperty shared by every control, so markup and renderers can name it.
         /// </summary>
-        public readonly BindableProperty AdUnitIdProperty = BindableProperty.Create(
+        public static readonly BindableProperty AdUnitIdProperty = BindableProperty.Create(
                         propertyName: "AdUnitId",
                         returnType: typeof(string),
                         declaringType: typeof(AdmobControl),

@@ -147,8 +147,10 @@ namespace Velocity {
         }
 
         // Restarting here, after the await, makes the period one second plus the time the update
-        // took, never a fixed one-second beat.
-        timerInfoUpdate.Start();
+        // took, never a fixed one-second beat; a page that has disappeared meanwhile stays stopped.
+        if (!cts.IsCancellationRequested) {
+          timerInfoUpdate.Start();
+        }
       });
     }
 
@@ -225,7 +227,12 @@ namespace Velocity {
 
       while (!token.IsCancellationRequested) {
         if (Globals.HasLocationPermission) {
-          await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Best));
+          try {
+            await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Best));
+          } catch (Exception ex) {
+            // Location turned off or no fix: nothing awaits this method, so the loop keeps asking.
+            Debugging.Out(ex.ToString());
+          }
         }
       }
 
