@@ -1,4 +1,5 @@
 // Stand-in for Google Mobile Ads (Android.Gms.Ads): the stand-in ad network fills no request.
+using System;
 using Android.Content;
 
 namespace Android.Gms.Ads
@@ -40,7 +41,14 @@ namespace Android.Gms.Ads
         public AdView(Context context) : base(context) { }
 
         public AdSize AdSize { get; set; }
-        public string AdUnitId { get; set; }
+        string adUnitId;
+
+        /// <summary>As on Android, the id can be set only once.</summary>
+        public string AdUnitId
+        {
+            get => adUnitId;
+            set => adUnitId = adUnitId == null ? value : throw new InvalidOperationException("The ad unit ID can only be set once on AdView.");
+        }
         /// <summary>What the ad network answered to the last request, or null before one.</summary>
         internal string Answer { get; private set; }
 

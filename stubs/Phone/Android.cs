@@ -35,9 +35,10 @@ namespace Android.App
             OnResume();
         }
 
+        /// <summary>Takes effect on the main thread, whichever thread calls it.</summary>
         public void Finish()
         {
-            Phone.Device.ActivityFinished(this);
+            Phone.Device.Post(() => Phone.Device.ActivityFinished(this));
         }
 
         /// <summary>Finishes this activity and every one below it.</summary>

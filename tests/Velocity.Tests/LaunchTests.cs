@@ -1,3 +1,6 @@
+using Android.Gms.Ads;
+using Velocity.Droid;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Velocity.Tests
@@ -15,6 +18,16 @@ namespace Velocity.Tests
 
             // Landscape gives a smaller font that fits, so the label is no longer scaled.
             Assert.Contains("<Calculating>\nMiles", phone.Type("rotate"));
+        }
+
+        [Fact]
+        public void BannerTakesANewAdUnitId()
+        {
+            var ad = new AdmobControl { AdUnitId = "ca-app-pub-0000000000000000/1111111111" };
+            IPhoneRenderer renderer = new AdMobViewRenderer(Android.App.Application.Context);
+            renderer.SetElement(ad);
+            ad.AdUnitId = "ca-app-pub-0000000000000000/2222222222";
+            Assert.Equal("ca-app-pub-0000000000000000/2222222222", ((AdView)renderer.NativeView).AdUnitId);
         }
 
         [Fact]

@@ -44,10 +44,11 @@ namespace Velocity.Droid
             base.OnElementPropertyChanged(sender, e);
 
             // Only the ad unit id is mirrored after creation; other element property changes leave
-            // the AdView as it is.
+            // the AdView as it is. An AdView takes its ad unit id only once, so a new id gets a new
+            // banner.
             if (e.PropertyName == "AdUnitId")
                 {
-                Control.AdUnitId = Element.AdUnitId;
+                SetNativeControl(CreateAdView());
                 }
             Debugging.Exit();
             }

@@ -35,8 +35,9 @@ namespace Velocity.Droid
 
             try
                 {
-                // The handler is added on every call, so repeated starts stack more handlers on
-                // the same event.
+                // Any earlier handler of this object is taken off first, so repeated starts keep
+                // one; StopServices takes it off again.
+                Compass.ReadingChanged -= OnReadingChanged;
                 Compass.ReadingChanged += OnReadingChanged;
                 Compass.Start(SensorSpeed.Fastest, true);
                 started = true;
@@ -58,6 +59,7 @@ namespace Velocity.Droid
             if (started)
                 {
                 Compass.Stop();
+                Compass.ReadingChanged -= OnReadingChanged;
                 started = false;
                 }
             }

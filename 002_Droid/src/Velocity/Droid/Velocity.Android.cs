@@ -1027,8 +1027,9 @@ namespace Velocity.Droid
 			// await yields the thread instead of blocking it.
 			await Task.Delay (SplashActivity.TIMEOUT);
 			// MainActivity is started from the Application context rather than from this activity.
-			// Nothing here finishes SplashActivity.
+			// The splash then finishes, so it does not stay under MainActivity.
 			StartActivity (new Intent (Android.App.Application.Context, typeof (MainActivity)));
+			Finish ();
 			Debugging.Exit ();
 		}
 
