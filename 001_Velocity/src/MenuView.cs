@@ -59,7 +59,6 @@ namespace Velocity
 
         // Map menu item tags onto action code to execute when that menu item is selected. The functions
         // should take the tag as input.
-        private delegate void MenuActionFunction(string tag);
         /// <summary>
         /// Keys must match the MenuEntry tags exactly, since the clicked button's text is used for
         /// the lookup. Headings such as "language" have no entry, so clicking them only closes the
