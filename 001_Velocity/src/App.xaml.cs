@@ -82,29 +82,29 @@ namespace Velocity
 		{
 			Debugging.Entry ();
 
-			Resources.Add ("fileFill", "fill.png");
-			Resources.Add ("fileRufus", "rufus.png");
+			Resources.Add ("fileFill", Constants.FILE_FILL);
+			Resources.Add ("fileRufus", Constants.FILE_RUFUS);
 
-			if (!Current.Properties.ContainsKey ("language")) {
+			if (!Current.Properties.ContainsKey (Constants.KEY_LANGUAGE_SETTING)) {
 				// Only a Spanish UI language picks "spanish"; every other language falls back to
 				// "english". The choice is stored once and not refreshed if the phone's language
 				// changes later.
-				string language = (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "es") ? "spanish" : "english";
-				Current.Properties ["language"] = language;
+				string language = (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "es") ? Constants.VALUE_SPANISH_FLAG : Constants.VALUE_ENGLISH_FLAG;
+				Current.Properties [Constants.KEY_LANGUAGE_SETTING] = language;
 			}
 
-			if (!Current.Properties.ContainsKey ("distance")) {
-				Current.Properties ["distance"] = 0;
+			if (!Current.Properties.ContainsKey (Constants.KEY_DISTANCE_UNITS_SETTING)) {
+				Current.Properties [Constants.KEY_DISTANCE_UNITS_SETTING] = 0;
 			} else {
 				// The stored value must be a boxed int, or this cast throws. On first run the
 				// stored 0 is written but the Globals index keeps its own initial value.
-				Globals.DistanceUnitsIndex = (int) Current.Properties ["distance"];
+				Globals.DistanceUnitsIndex = (int) Current.Properties [Constants.KEY_DISTANCE_UNITS_SETTING];
 			}
 
-			if (!Current.Properties.ContainsKey ("time")) {
-				Current.Properties ["time"] = 0;
+			if (!Current.Properties.ContainsKey (Constants.KEY_TIME_UNITS_SETTING)) {
+				Current.Properties [Constants.KEY_TIME_UNITS_SETTING] = 0;
 			} else {
-				Globals.TimeUnitsIndex = (int) Current.Properties ["time"];
+				Globals.TimeUnitsIndex = (int) Current.Properties [Constants.KEY_TIME_UNITS_SETTING];
 			}
 
 			Debugging.DumpSettings ();

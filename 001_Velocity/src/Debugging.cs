@@ -103,11 +103,11 @@ namespace Velocity
         public static void DumpSettings()
         {
             // A direct unbox cast: a stored long or double would throw InvalidCastException.
-            int distanceIndex = (int)Xamarin.Forms.Application.Current.Properties["distance"];
-            int timeIndex = (int)Xamarin.Forms.Application.Current.Properties["time"];
+            int distanceIndex = (int)Xamarin.Forms.Application.Current.Properties[Constants.KEY_DISTANCE_UNITS_SETTING];
+            int timeIndex = (int)Xamarin.Forms.Application.Current.Properties[Constants.KEY_TIME_UNITS_SETTING];
 
             Out("************************** APP SETTINGS ****************************************");
-            Out("Language:          " + Xamarin.Forms.Application.Current.Properties["language"]);
+            Out("Language:          " + Xamarin.Forms.Application.Current.Properties[Constants.KEY_LANGUAGE_SETTING]);
             Out("Distance Index:    " + distanceIndex);
             Out("Distance STRINGID: " + Globals.DistanceUnits.UnitList[distanceIndex].Name);
             Out("Time Index:        " + timeIndex);

@@ -187,12 +187,12 @@ namespace Velocity
             // saved yet, so this line needs that key written before the first lookup. The first
             // call to GetString is also the first call here unless InitLanguage is invoked
             // directly.
-            object language = Xamarin.Forms.Application.Current.Properties["language"];
+            object language = Xamarin.Forms.Application.Current.Properties[Constants.KEY_LANGUAGE_SETTING];
             // Only the exact value "spanish" selects the Spanish table; anything else (another
             // spelling, a different case, a non-string) falls back to English. The cast is a
             // reference conversion, so a null property gives null here, which also means English,
             // while a stored value of another type throws InvalidCastException.
-            tableStrings = (string)language == "spanish" ? tableSpanish : tableEnglish;
+            tableStrings = (string)language == Constants.VALUE_SPANISH_FLAG ? tableSpanish : tableEnglish;
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace Velocity
             Debugging.Out("Switching language to " + language);
 
             // Change the language property.
-            Application.Current.Properties["language"] = language;
+            Application.Current.Properties[Constants.KEY_LANGUAGE_SETTING] = language;
 
             // Re-initialize the language sensitive data.
             Locale.InitLanguage();
@@ -33,7 +33,7 @@ namespace Velocity
             Debugging.Entry();
             // The units argument is not used; the selection page takes the distance unit list and
             // reads its title from the string ID.
-            Application.Current.MainPage.Navigation.PushAsync(new UnitSelectionPage(Globals.DistanceUnits, "distance", Locale.STRINGID.TITLE_CHOOSE_DISTANCE_UNIT), false);
+            Application.Current.MainPage.Navigation.PushAsync(new UnitSelectionPage(Globals.DistanceUnits, Constants.KEY_DISTANCE_UNITS_SETTING, Locale.STRINGID.TITLE_CHOOSE_DISTANCE_UNIT), false);
             Debugging.Exit();
         }
 
@@ -41,7 +41,7 @@ namespace Velocity
         {
             Debugging.Entry();
             // Same as the distance case, but uses the time unit list and the "time" key.
-            Application.Current.MainPage.Navigation.PushAsync(new UnitSelectionPage(Globals.TimeUnits, "time", Locale.STRINGID.TITLE_CHOOSE_TIME_UNIT), false);
+            Application.Current.MainPage.Navigation.PushAsync(new UnitSelectionPage(Globals.TimeUnits, Constants.KEY_TIME_UNITS_SETTING, Locale.STRINGID.TITLE_CHOOSE_TIME_UNIT), false);
             Debugging.Exit();
         }
 

@@ -47,7 +47,7 @@ namespace Velocity
             };
 
             // Create a button that will bring up the dropdown for other features.
-            string menuSource = (string) Application.Current.Properties["language"] == "spanish" ? "menu_spanish.png" : "menu_english.png";
+            string menuSource = (string) Application.Current.Properties[Constants.KEY_LANGUAGE_SETTING] == Constants.VALUE_SPANISH_FLAG ? Constants.FILE_MENU_ES : Constants.FILE_MENU_EN;
             // The menu image is chosen by the language property, so the bar has to be rebuilt for
             // a language change to show.
             Image buttonMenu = new Image()

@@ -44,14 +44,14 @@ namespace Velocity
         private List<MenuEntry> MenuEntryTable = new List<MenuEntry>()
         {
             new MenuEntry() { Tag = "language", TitleID = Locale.STRINGID.MENU_LANGUAGE, Actionable = false, Selected = false, Indented = false },
-            new MenuEntry() { Tag = "english", TitleID = Locale.STRINGID.MENU_ENGLISH, Actionable = true, Selected = false, Indented = true },
-            new MenuEntry() { Tag = "spanish", TitleID = Locale.STRINGID.MENU_SPANISH, Actionable = true, Selected = false, Indented = true },
+            new MenuEntry() { Tag = Constants.VALUE_ENGLISH_FLAG, TitleID = Locale.STRINGID.MENU_ENGLISH, Actionable = true, Selected = false, Indented = true },
+            new MenuEntry() { Tag = Constants.VALUE_SPANISH_FLAG, TitleID = Locale.STRINGID.MENU_SPANISH, Actionable = true, Selected = false, Indented = true },
 
             new MenuEntry() { Tag = "distance", TitleID = Locale.STRINGID.MENU_DISTANCE_UNITS, Actionable = false, Selected = false, Indented = false },
-            new MenuEntry() { Tag = "distance units", TitleID = Locale.STRINGID.MENU_DISTANCE_PLACEHOLDER, Actionable = true, Selected = true, Indented = true },
+            new MenuEntry() { Tag = TAG_DISTANCE_UNITS, TitleID = Locale.STRINGID.MENU_DISTANCE_PLACEHOLDER, Actionable = true, Selected = true, Indented = true },
 
             new MenuEntry() { Tag = "time", TitleID = Locale.STRINGID.MENU_TIME_UNITS, Actionable = false, Selected = false, Indented = false },
-            new MenuEntry() { Tag = "time units", TitleID = Locale.STRINGID.MENU_TIME_PLACEHOLDER, Actionable = true, Selected = true, Indented = true },
+            new MenuEntry() { Tag = TAG_TIME_UNITS, TitleID = Locale.STRINGID.MENU_TIME_PLACEHOLDER, Actionable = true, Selected = true, Indented = true },
 
             new MenuEntry() { Tag = TAG_HELP, TitleID = Locale.STRINGID.MENU_HELP, Actionable = true, Selected = false, Indented = false },
             new MenuEntry() { Tag = TAG_ABOUT, TitleID = Locale.STRINGID.MENU_ABOUT, Actionable = true, Selected = false, Indented = false },
@@ -66,10 +66,10 @@ namespace Velocity
         /// </summary>
         private Dictionary<string, MenuActionFunction> ActionTable = new Dictionary<string, MenuActionFunction>()
         {
-            { "english", MenuAction.SwitchLanguageAsync },
-            { "spanish", MenuAction.SwitchLanguageAsync },
-            { "distance units", MenuAction.SwitchDistanceUnitsAsync },
-            { "time units", MenuAction.SwitchTimeUnitsAsync },
+            { Constants.VALUE_ENGLISH_FLAG, MenuAction.SwitchLanguageAsync },
+            { Constants.VALUE_SPANISH_FLAG, MenuAction.SwitchLanguageAsync },
+            { TAG_DISTANCE_UNITS, MenuAction.SwitchDistanceUnitsAsync },
+            { TAG_TIME_UNITS, MenuAction.SwitchTimeUnitsAsync },
             { TAG_HELP, MenuAction.HandleHelp },
             { TAG_ABOUT, MenuAction.HandleAbout },
         };
@@ -190,13 +190,13 @@ namespace Velocity
         private void UpdateSelections()
         {
             // Find returns null if a tag is missing, and the assignments below would then throw.
-            MenuEntry english = MenuEntryTable.Find(element => element.Tag == "english");
-            MenuEntry spanish = MenuEntryTable.Find(element => element.Tag == "spanish");
+            MenuEntry english = MenuEntryTable.Find(element => element.Tag == Constants.VALUE_ENGLISH_FLAG);
+            MenuEntry spanish = MenuEntryTable.Find(element => element.Tag == Constants.VALUE_SPANISH_FLAG);
             MenuEntry entryDistanceUnits = MenuEntryTable.Find(element => element.Tag == TAG_DISTANCE_UNITS);
             MenuEntry entryTimeUnits = MenuEntryTable.Find(element => element.Tag == TAG_TIME_UNITS);
 
             // Mark the appropriate language selection entries.
-            if ((string) App.Current.Properties["language"] == "english")
+            if ((string) App.Current.Properties[Constants.KEY_LANGUAGE_SETTING] == Constants.VALUE_ENGLISH_FLAG)
             {
                 english.Selected = true;
                 spanish.Selected = false;

@@ -96,8 +96,8 @@ namespace Velocity
       Debugging.DumpSettings();
       // Each entry must hold a boxed int. Another numeric type throws InvalidCastException, and a
       // missing key throws KeyNotFoundException.
-      Globals.DistanceUnitsIndex = (int)Application.Current.Properties["distance"];
-      Globals.TimeUnitsIndex = (int)Application.Current.Properties["time"];
+      Globals.DistanceUnitsIndex = (int)Application.Current.Properties[Constants.KEY_DISTANCE_UNITS_SETTING];
+      Globals.TimeUnitsIndex = (int)Application.Current.Properties[Constants.KEY_TIME_UNITS_SETTING];
 
       // Callers are not awaited and return before storage finishes. The in-memory globals are
       // already updated above.
