@@ -65,7 +65,7 @@ namespace Velocity {
     }
 
     private void InitTimer() {
-      timerInfoUpdate = new System.Timers.Timer(1000);
+      timerInfoUpdate = new System.Timers.Timer(Constants.TIMER_INFOUPDATE_MS);
       // AutoReset is off so ticks never overlap: the handler restarts the timer itself once the
       // awaited location read and the display update have finished.
       timerInfoUpdate.AutoReset = false;
@@ -115,8 +115,8 @@ namespace Velocity {
           listLocation.Insert(0, location);
           // Keeps at most five readings, newest first, so CalculateSpeed measures across roughly
           // the last four to five seconds.
-          if (listLocation.Count > 5) {
-            listLocation.RemoveAt(5);
+          if (listLocation.Count > Constants.COUNT_SPEED_SAMPLES) {
+            listLocation.RemoveAt(Constants.COUNT_SPEED_SAMPLES);
           }
 
           if (useCalculatedSpeed) {
@@ -137,7 +137,7 @@ namespace Velocity {
               attemptsSpeedNull++;
               // After six readings in a row without a speed value, the page switches to calculated
               // speed and stays on it until the page is recreated.
-              if (attemptsSpeedNull > 5) {
+              if (attemptsSpeedNull > Constants.COUNT_SPEED_TIMEOUT) {
                 useCalculatedSpeed = true;
               }
             } else {
@@ -292,7 +292,7 @@ namespace Velocity {
     private void CalcBestFont(double height) {
       // Two thirds of the height shared across eight lines of text; for example, a height of 720
       // gives a font size of 60.
-      fontSize = height * (2.0 / 3.0) / 8.0;
+      fontSize = height * (2.0 / 3.0) / MAX_LINES;
       Debugging.Out("Best font size: " + fontSize.ToString());
     }
 

@@ -67,7 +67,7 @@ namespace Velocity
             buttonMenu.GestureRecognizers.Add(tapGestureRecognizerMenu);
 
             // Compensate for the display area at the top of the screen in iOS.
-            int heightPhoneOS = DeviceInfo.Platform.ToString() == "iOS" ? 20 : 0;
+            int heightPhoneOS = DeviceInfo.Platform.ToString() == "iOS" ? Constants.PIXELS_IPHONE_NOTCH : 0;
 
             // Paste the labels and button into a grid.
             Grid grid = new Grid()

@@ -46,7 +46,7 @@ namespace Velocity.Droid
             // Only the ad unit id is mirrored after creation; other element property changes leave
             // the AdView as it is. An AdView takes its ad unit id only once, so a new id gets a new
             // banner.
-            if (e.PropertyName == "AdUnitId")
+            if (e.PropertyName == AdmobControl.AdUnitIdProperty.PropertyName)
                 {
                 SetNativeControl(CreateAdView());
                 }
