@@ -20,7 +20,7 @@ namespace Velocity.Droid
     /// </summary>
     public class AndroidDeviceLocation : IDeviceLocation
         {
-        System.Nullable<double> lastHeading;
+        double? lastHeading;
         bool started = false;
 
         public void StartServices()
@@ -73,7 +73,7 @@ namespace Velocity.Droid
         /// Returns the last heading seen, or null until the first reading arrives; the vector is
         /// always zeroed.
         /// </summary>
-        public System.Nullable<double> GetHeading(ref Vector3 uteslas)
+        public double? GetHeading(ref Vector3 uteslas)
             {
             uteslas.X = 0.0f;
             uteslas.Y = 0.0f;

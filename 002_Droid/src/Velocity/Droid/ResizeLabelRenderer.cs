@@ -76,7 +76,7 @@ namespace Velocity.Droid
             int textWidth = bounds.Width();
             // An empty text gives a zero width and so an infinite ratio, which the Min below caps
             // at 1.
-            float ratio = (float)targetWidth / (float)textWidth;
+            float ratio = (float)targetWidth / textWidth;
 
             // The extra 0.9 leaves slack: a 900 px target and 1200 px text give 0.75, then 0.675.
             ratio = Math.Min(1f, ratio * 0.9f);

@@ -20,43 +20,38 @@ namespace Velocity.Droid
 			/// </summary>
 			static Styleable ()
 			{
-				// The length must be one more than the highest index written below. Indexes 0 to
-				// 28 give 29 slots; a smaller size throws IndexOutOfRangeException when the class
-				// is first used.
-				int[] array = new int[29];
-				array [0] = 2130903092;
-				array [1] = 2130903093;
-				array [2] = 2130903094;
-				array [3] = 2130903189;
-				array [4] = 2130903190;
-				array [5] = 2130903191;
-				array [6] = 2130903192;
-				array [7] = 2130903193;
-				array [8] = 2130903194;
-				array [9] = 2130903208;
-				array [10] = 2130903213;
-				array [11] = 2130903214;
-				array [12] = 2130903225;
-				array [13] = 2130903267;
-				array [14] = 2130903272;
-				array [15] = 2130903277;
-				array [16] = 2130903278;
-				array [17] = 2130903280;
-				array [18] = 2130903290;
-				array [19] = 2130903300;
-				array [20] = 2130903335;
-				array [21] = 2130903347;
-				array [22] = 2130903364;
-				array [23] = 2130903368;
-				array [24] = 2130903369;
-				array [25] = 2130903415;
-				array [26] = 2130903418;
-				array [27] = 2130903487;
-				array [28] = 2130903497;
-				// The array is assigned only after all 29 slots are filled. No reader of ActionBar
-				// can see a partly built array, because the static constructor finishes before the
-				// field is read.
-				Resource.Styleable.ActionBar = array;
+				Resource.Styleable.ActionBar = new int[]
+				{
+					2130903092,
+					2130903093,
+					2130903094,
+					2130903189,
+					2130903190,
+					2130903191,
+					2130903192,
+					2130903193,
+					2130903194,
+					2130903208,
+					2130903213,
+					2130903214,
+					2130903225,
+					2130903267,
+					2130903272,
+					2130903277,
+					2130903278,
+					2130903280,
+					2130903290,
+					2130903300,
+					2130903335,
+					2130903347,
+					2130903364,
+					2130903368,
+					2130903369,
+					2130903415,
+					2130903418,
+					2130903487,
+					2130903497
+				};
 				Resource.Styleable.ActionBarLayout = new int[]
 				{
 					16842931
