@@ -194,11 +194,6 @@ namespace Android.Views
             public MarginLayoutParams(int width, int height) : base(width, height) { }
         }
     }
-
-    public class SurfaceView : View
-    {
-        public SurfaceView(Content.Context context) : base(context) { }
-    }
 }
 
 namespace Android.Widget
@@ -267,13 +262,6 @@ namespace Android.Graphics
     }
 }
 
-namespace Android.Graphics.Drawables
-{
-    public class Drawable
-    {
-    }
-}
-
 namespace Android.Hardware
 {
     public class Sensor
@@ -292,13 +280,6 @@ namespace Java.Lang
 namespace Java.Util
 {
     public class UUID
-    {
-    }
-}
-
-namespace Java.Util.Concurrent.Atomic
-{
-    public class AtomicBoolean
     {
     }
 }

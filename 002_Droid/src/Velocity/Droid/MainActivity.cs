@@ -7,12 +7,9 @@ using Xamarin.Forms;
 
 using Rg.Plugins.Popup;
 
-using Element = Android.Graphics.Drawables.Drawable;
 using Velocity;
 using Velocity.Droid;
 using Android.Content;
-using static Android.Views.SurfaceView;
-using static Java.Util.Concurrent.Atomic.AtomicBoolean;
 using Java.Util;
 using Android.Hardware;
 using Android.Gms.Ads;
