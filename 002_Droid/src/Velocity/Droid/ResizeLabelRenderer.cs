@@ -65,10 +65,10 @@ namespace Velocity.Droid
             tv.TextScaleX = 1f;
             tv.ScaleY = 1f;
 
-            int availableWidth = tv.TotalPaddingLeft + tv.TotalPaddingRight + 20;
+            int paddingWidth = tv.TotalPaddingLeft + tv.TotalPaddingRight + 20;
             // The target is the full display width, not the width passed in, less padding and a
             // fixed 20 pixel margin.
-            int targetWidth = contextLocal.Resources.DisplayMetrics.WidthPixels - availableWidth;
+            int targetWidth = contextLocal.Resources.DisplayMetrics.WidthPixels - paddingWidth;
             Rect bounds = new Rect();
 
             tv.Paint.GetTextBounds(tv.Text, 0, tv.Text.Length, bounds);
